@@ -1,0 +1,56 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class OBDAVIO_GraphicsLensFlares : MonoBehaviour
+{
+
+    private Image sprite;
+    public Sprite onSprite;
+    private Sprite offSprite;
+
+    void Awake()
+    {
+        sprite = GetComponent<Image>();
+        offSprite = sprite.sprite;
+    }
+
+    /// <summary>
+    /// A missing "LensFlares" key counts as 1, so the first toggle stores 0.
+    /// </summary>
+    public void Check()
+    {
+        if (PlayerPrefs.GetInt("LensFlares", 1) == 0)
+        {
+            PlayerPrefs.SetInt("LensFlares", 1);
+        }
+        else
+        {
+            PlayerPrefs.SetInt("LensFlares", 0);
+        }
+    }
+
+    /// <summary>
+    /// Update reads the same default of 1, which keeps the icon in step with Check when the key is
+    /// unset.
+    /// </summary>
+    void Update()
+    {
+
+        if (PlayerPrefs.GetInt("LensFlares", 1) == 1)
+        {
+            if (sprite.sprite != onSprite)
+            {
+                sprite.sprite = onSprite;
+            }
+        }
+        else
+        {
+            if (sprite.sprite != offSprite)
+            {
+                sprite.sprite = offSprite;
+            }
+        }
+        
+    }
+
+}
