@@ -80,7 +80,7 @@ public class OBDAVIO_GameplayHandler : MonoBehaviour {
         vehicleCamera = FindObjectOfType<RCC_Camera>();
 
         // Default mode
-        switch (PlayerPrefs.GetString("Mode"))
+        switch (PlayerPrefs.GetString("SceneIndex"))
         {
             // The mode string comes from PlayerPrefs; any other value, including a missing key,
             // matches no case and leaves every environment group as placed in the scene.

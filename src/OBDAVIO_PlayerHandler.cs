@@ -112,6 +112,10 @@ public class OBDAVIO_PlayerHandler : MonoBehaviour {
         totalEnergy -= Time.deltaTime * energyConsumption * Mathf.Lerp(0f, 1f, speed / 60f);
 
         totalEnergy = Mathf.Clamp(totalEnergy, 0f, 100f);
+
+        // Out of battery ends the game; GameOver clears gameStarted, so this runs once.
+        if (totalEnergy <= 0f)
+            OBDAVIO_GameplayHandler.Instance.GameOver(OBDAVIO_GameplayHandler.GameOverState.OutOfBattery);
     }
 
     void OnTriggerEnter(Collider col)
