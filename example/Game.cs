@@ -39,7 +39,8 @@ public static class Game
                 for (int i = 0; i < Math.Round(float.Parse(words[1], CultureInfo.InvariantCulture) / Frame); i++) Engine.Step(Frame);
                 break;
             case "show":
-                Show();
+                if (words.Length > 1) ShowObject(words[1]);
+                else Show();
                 break;
             default:
                 Console.WriteLine("unknown command: " + words[0]);
@@ -77,9 +78,26 @@ public static class Game
             Console.WriteLine("  " + text.name + ": " + text.text);
         foreach (var slider in Object.FindObjectsOfType<Slider>())
             Console.WriteLine("  " + slider.name + ": " + slider.value.ToString("0.00"));
+        foreach (var image in Object.FindObjectsOfType<Image>())
+            Console.WriteLine("  " + image.name + ": " + image.sprite.name);
         foreach (var car in Object.FindObjectsOfType<OBDAVIO_PlayerHandler>())
-            Console.WriteLine("  " + car.name + " at " + car.transform.position + ": " + car.speed.ToString("0") + " km/h, energy " + car.totalEnergy.ToString("0.0") + ", coins " + car.totalCoins);
+            Console.WriteLine("  " + car.name + " at " + car.transform.position + ": " + car.speed.ToString("0") + " km/h, energy " + car.totalEnergy.ToString("0.0") + ", coins " + car.totalCoins + (car.GetComponent<RCC_CarControllerV3>().lightsOn ? ", lights on" : ""));
         PlayerPrefs.Save();
         Console.Write(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.txt")));
+    }
+
+    // An active object of the scene: where it stands, and its light.
+    static void ShowObject(string name)
+    {
+        GameObject shown = GameObject.Find(name);
+        if (shown == null)
+        {
+            Console.WriteLine(name + ": not shown");
+            return;
+        }
+        Console.WriteLine(name + " at " + shown.transform.position + ", rotation " + shown.transform.eulerAngles);
+        Light light = shown.GetComponent<Light>();
+        if (light != null)
+            Console.WriteLine("  light " + new Vector3(light.color.r, light.color.g, light.color.b) + ", intensity " + light.intensity.ToString("0.00"));
     }
 }

@@ -181,7 +181,7 @@ public static class Scenes
     {
         var gameObject = new GameObject(name);
         if (parent != null) gameObject.transform.SetParent(parent.transform);
-        gameObject.transform.position = new Vector3(x, y, z);
+        gameObject.transform.localPosition = new Vector3(x, y, z);
         gameObject.SetActive(active);
         return Named[name] = gameObject;
     }
