@@ -21,7 +21,7 @@ namespace UnityEngine
         public static void AddResource(string path, Object asset) => Resources.assets[path] = asset;
 
         // Unloads the current scene, runs the scene's method, and only then wakes what it made.
-        public static void Load(string name) => Load(scenes.FindIndex(s => s.name == name));
+        public static void Load(string name) => Load(IndexOf(name));
 
         internal static void Request(int index) => pending = index;
 
