@@ -215,7 +215,7 @@ public class OBDAVIO_GameplayHandler : MonoBehaviour {
                 OBDAVIO_CoinsPooling.Instance.playerVehicle = playerVehicle.transform;
 
                 // add few force to player car to be able to drive it easily at the begining
-                playerVehicle.GetComponent<Rigidbody>().AddRelativeForce(playerVehicle.transform.forward * 100f, ForceMode.Impulse);
+                playerVehicle.GetComponent<Rigidbody>().AddRelativeForce(Vector3.forward * 100f, ForceMode.Impulse);
 
                 // changing the car steer angles at high speed for highway and wayfy traffic
                 playerVehicle.GetComponent<RCC_CarControllerV3>().highspeedsteerAngle = 15f;

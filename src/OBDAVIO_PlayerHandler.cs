@@ -279,6 +279,7 @@ public class OBDAVIO_PlayerHandler : MonoBehaviour {
         // including when the scene unloads.
         int playerTotalCoins = PlayerPrefs.GetInt("PlayerCoins");
         PlayerPrefs.SetInt("PlayerCoins", playerTotalCoins + totalCoins);
+        totalCoins = 0;
 
     }
 
