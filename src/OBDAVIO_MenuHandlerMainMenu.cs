@@ -80,12 +80,12 @@ public class OBDAVIO_MenuHandlerMainMenu : MonoBehaviour {
         // always matches OBDAVIO_PlayerVehicles vehicles[i].
         for (int i = 0; i < OBDAVIO_PlayerVehicles.Instance.vehicles.Length; i++)
         {
-            GameObject sp = (GameObject)Instantiate(OBDAVIO_PlayerVehicles.Instance.vehicles[i].vehicle.gameObject, spawnTransform.position, spawnTransform.rotation);       //Instantiating all of the vehicles in the menu.
+            GameObject spawnedVehicle = Instantiate(OBDAVIO_PlayerVehicles.Instance.vehicles[i].vehicle.gameObject, spawnTransform.position, spawnTransform.rotation);       //Instantiating all of the vehicles in the menu.
             // Showroom copies must not drive; DontRequireReceiver keeps vehicles without the
             // handler from logging an error.
-            sp.SendMessage("DisableController", SendMessageOptions.DontRequireReceiver);
-            sp.SetActive(false);
-            spawnedPlayerVehicles.Add(sp);      //Adding the spawned vehicle to an array.
+            spawnedVehicle.SendMessage("DisableController", SendMessageOptions.DontRequireReceiver);
+            spawnedVehicle.SetActive(false);
+            spawnedPlayerVehicles.Add(spawnedVehicle);      //Adding the spawned vehicle to an array.
 
         }
 

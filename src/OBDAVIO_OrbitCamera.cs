@@ -38,12 +38,12 @@ public class OBDAVIO_OrbitCamera : MonoBehaviour {
         {
 
             // You can change these values from your input support.
-            x += xSpeed * .02f + (float)20 * Time.deltaTime;
+            x += xSpeed * .02f + 20f * Time.deltaTime;
 
             // Lerp factor 5 * deltaTime eases the applied angles toward x and y instead of
             // jumping.
-            smoothX = Mathf.Lerp(smoothX, x, Time.deltaTime * (float)5);
-            smoothY = Mathf.Lerp(smoothY, y, Time.deltaTime * (float)5);
+            smoothX = Mathf.Lerp(smoothX, x, Time.deltaTime * 5f);
+            smoothY = Mathf.Lerp(smoothY, y, Time.deltaTime * 5f);
 
             y = ClampAngle(y, yMinLimit, yMaxLimit);
 

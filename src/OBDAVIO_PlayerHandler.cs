@@ -59,8 +59,8 @@ public class OBDAVIO_PlayerHandler : MonoBehaviour {
                 }
                 else if (overSpeedCoins != 0)
                 {
-                    totalCoins += Mathf.CeilToInt((float)overSpeedCoins);
-                    OBDAVIO_Viewport.Instance.ShowPoints(Mathf.CeilToInt((float)overSpeedCoins));
+                    totalCoins += Mathf.CeilToInt(overSpeedCoins);
+                    OBDAVIO_Viewport.Instance.ShowPoints(Mathf.CeilToInt(overSpeedCoins));
                     overSpeedCoins = 0;
                     overSpeedCoinsFloat = 0f;
                 }
@@ -79,8 +79,8 @@ public class OBDAVIO_PlayerHandler : MonoBehaviour {
                 }
                 else if (overSpeedCoins != 0)
                 {
-                    totalCoins += Mathf.CeilToInt((float)overSpeedCoins);
-                    OBDAVIO_Viewport.Instance.ShowPoints(Mathf.CeilToInt((float)overSpeedCoins));
+                    totalCoins += Mathf.CeilToInt(overSpeedCoins);
+                    OBDAVIO_Viewport.Instance.ShowPoints(Mathf.CeilToInt(overSpeedCoins));
                     overSpeedCoins = 0;
                     overSpeedCoinsFloat = 0f;
                 }
@@ -298,7 +298,7 @@ public class OBDAVIO_PlayerHandler : MonoBehaviour {
         if(OBDAVIO_GameplayHandler.Instance != null && OBDAVIO_GameplayHandler.Instance._gameType == OBDAVIO_GameplayHandler.GameType.highwayMode && col.gameObject.layer == LayerMask.NameToLayer("TrafficCar"))
         {
             // Unpaid overspeed coins are paid out before game over so they are not lost.
-            totalCoins += Mathf.CeilToInt((float)overSpeedCoins);
+            totalCoins += Mathf.CeilToInt(overSpeedCoins);
             overSpeedCoins = 0;
             overSpeedCoinsFloat = 0f;
             gameObject.SendMessage("DisableController", SendMessageOptions.DontRequireReceiver);
@@ -322,7 +322,7 @@ public class OBDAVIO_PlayerHandler : MonoBehaviour {
         {
             // Puts the vehicle on the ground below its first wheel: the hit height plus
             // root-to-wheel gap, wheel radius and half the suspension travel.
-            transform.position = new Vector3(transform.position.x, hit.point.y + gap + wheel.radius / 1 + wheel.suspensionDistance / 2, transform.position.z);
+            transform.position = new Vector3(transform.position.x, hit.point.y + gap + wheel.radius + wheel.suspensionDistance / 2, transform.position.z);
         }
     }
 }
