@@ -193,10 +193,10 @@ public class OBDAVIO_GameplayHandler : MonoBehaviour {
                 vehicleCamera.SetPlayerCar(playerVehicle.gameObject);
 
                 // handling how many times player played free roam mode
-                var playerPlayCount = PlayerPrefs.GetInt("FreeRoamPlays");
+                var freeRoamPlayCount = PlayerPrefs.GetInt("FreeRoamPlays");
                 // Read, increment and write back; for example a stored 4 becomes 5.
-                playerPlayCount += 1;
-                PlayerPrefs.SetInt("FreeRoamPlays", playerPlayCount);
+                freeRoamPlayCount += 1;
+                PlayerPrefs.SetInt("FreeRoamPlays", freeRoamPlayCount);
 
                 // set game started true
                 gameStarted = true;
@@ -229,9 +229,9 @@ public class OBDAVIO_GameplayHandler : MonoBehaviour {
                 vehicleCamera.height = 7.5f;
 
                 // handling how many times player played highway mode
-                var playerPlayCount1 = PlayerPrefs.GetInt("TotalHighwayPlays");
-                playerPlayCount1 += 1;
-                PlayerPrefs.SetInt("TotalHighwayPlays", playerPlayCount1);
+                var highwayPlayCount = PlayerPrefs.GetInt("TotalHighwayPlays");
+                highwayPlayCount += 1;
+                PlayerPrefs.SetInt("TotalHighwayPlays", highwayPlayCount);
                 
                 // intro is ended and game is started
                 gameStarted = true;
@@ -246,9 +246,9 @@ public class OBDAVIO_GameplayHandler : MonoBehaviour {
                 arenaHandler.playerVehicle = playerVehicle.gameObject;
 
                 // handling how many times player played arena mode
-                var playerPlayCount2 = PlayerPrefs.GetInt("TotalArenaPlays");
-                playerPlayCount2 += 1;
-                PlayerPrefs.SetInt("TotalArenaPlays", playerPlayCount2);
+                var arenaPlayCount = PlayerPrefs.GetInt("TotalArenaPlays");
+                arenaPlayCount += 1;
+                PlayerPrefs.SetInt("TotalArenaPlays", arenaPlayCount);
 
                 // gamehas started
                 gameStarted = true;
@@ -256,10 +256,10 @@ public class OBDAVIO_GameplayHandler : MonoBehaviour {
         }
 
         // handling how many times player played this game
-        var playerPlayCount3 = PlayerPrefs.GetInt("TotalPlays");
+        var totalPlayCount = PlayerPrefs.GetInt("TotalPlays");
         // Raised once per spawn whatever the game type.
-        playerPlayCount3 += 1;
-        PlayerPrefs.SetInt("TotalPlays", playerPlayCount3);
+        totalPlayCount += 1;
+        PlayerPrefs.SetInt("TotalPlays", totalPlayCount);
     }
 
     // Update

@@ -8,14 +8,14 @@ public class OBDAVIO_GraphicsHigh : MonoBehaviour
     /// Shows onSprite while the quality level is 2, and otherwise the sprite the Image started
     /// with.
     /// </summary>
-    private Image sprite;
+    private Image image;
     public Sprite onSprite;
     private Sprite offSprite;
 
     void Awake()
     {
-        sprite = GetComponent<Image>();
-        offSprite = sprite.sprite;
+        image = GetComponent<Image>();
+        offSprite = image.sprite;
     }
 
     void Update()
@@ -25,16 +25,16 @@ public class OBDAVIO_GraphicsHigh : MonoBehaviour
         // frame.
         if (QualitySettings.GetQualityLevel() == 2)
         {
-            if (sprite.sprite != onSprite)
+            if (image.sprite != onSprite)
             {
-                sprite.sprite = onSprite;
+                image.sprite = onSprite;
             }
         }
         else
         {
-            if (sprite.sprite != offSprite)
+            if (image.sprite != offSprite)
             {
-                sprite.sprite = offSprite;
+                image.sprite = offSprite;
             }
         }
         

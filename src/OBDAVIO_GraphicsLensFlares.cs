@@ -4,14 +4,14 @@ using UnityEngine.UI;
 public class OBDAVIO_GraphicsLensFlares : MonoBehaviour
 {
 
-    private Image sprite;
+    private Image image;
     public Sprite onSprite;
     private Sprite offSprite;
 
     void Awake()
     {
-        sprite = GetComponent<Image>();
-        offSprite = sprite.sprite;
+        image = GetComponent<Image>();
+        offSprite = image.sprite;
     }
 
     /// <summary>
@@ -38,16 +38,16 @@ public class OBDAVIO_GraphicsLensFlares : MonoBehaviour
 
         if (PlayerPrefs.GetInt("LensFlares", 1) == 1)
         {
-            if (sprite.sprite != onSprite)
+            if (image.sprite != onSprite)
             {
-                sprite.sprite = onSprite;
+                image.sprite = onSprite;
             }
         }
         else
         {
-            if (sprite.sprite != offSprite)
+            if (image.sprite != offSprite)
             {
-                sprite.sprite = offSprite;
+                image.sprite = offSprite;
             }
         }
         

@@ -4,14 +4,14 @@ using UnityEngine.UI;
 public class OBDAVIO_GraphicsLow : MonoBehaviour
 {
 
-    private Image sprite;
+    private Image image;
     public Sprite onSprite;
     private Sprite offSprite;
 
     void Awake()
     {
-        sprite = GetComponent<Image>();
-        offSprite = sprite.sprite;
+        image = GetComponent<Image>();
+        offSprite = image.sprite;
     }
 
     void Update()
@@ -20,16 +20,16 @@ public class OBDAVIO_GraphicsLow : MonoBehaviour
         // Quality level 0 lights this icon; the Medium and High icons use levels 1 and 2.
         if (QualitySettings.GetQualityLevel() == 0)
         {
-            if (sprite.sprite != onSprite)
+            if (image.sprite != onSprite)
             {
-                sprite.sprite = onSprite;
+                image.sprite = onSprite;
             }
         }
         else
         {
-            if (sprite.sprite != offSprite)
+            if (image.sprite != offSprite)
             {
-                sprite.sprite = offSprite;
+                image.sprite = offSprite;
             }
         }
         

@@ -4,14 +4,14 @@ using UnityEngine.UI;
 public class OBDAVIO_GraphicsMedium : MonoBehaviour
 {
 
-    private Image sprite;
+    private Image image;
     public Sprite onSprite;
     private Sprite offSprite;
 
     void Awake()
     {
-        sprite = GetComponent<Image>();
-        offSprite = sprite.sprite;
+        image = GetComponent<Image>();
+        offSprite = image.sprite;
     }
 
     void Update()
@@ -22,16 +22,16 @@ public class OBDAVIO_GraphicsMedium : MonoBehaviour
         // is on for levels 0 to 2.
         if (QualitySettings.GetQualityLevel() == 1)
         {
-            if (sprite.sprite != onSprite)
+            if (image.sprite != onSprite)
             {
-                sprite.sprite = onSprite;
+                image.sprite = onSprite;
             }
         }
         else
         {
-            if (sprite.sprite != offSprite)
+            if (image.sprite != offSprite)
             {
-                sprite.sprite = offSprite;
+                image.sprite = offSprite;
             }
         }
         

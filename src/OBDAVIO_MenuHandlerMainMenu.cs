@@ -245,10 +245,10 @@ public class OBDAVIO_MenuHandlerMainMenu : MonoBehaviour {
 
     }
 
-    public void SelectScene(string selectedLevelIndex)
+    public void SelectScene(string selectedEnvironment)
     {
 
-        PlayerPrefs.SetString("SceneIndex", selectedLevelIndex);
+        PlayerPrefs.SetString("SceneIndex", selectedEnvironment);
 
     }
 
